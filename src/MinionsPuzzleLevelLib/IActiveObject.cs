@@ -1,0 +1,18 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+using PhantomEngine2D.Map2D;
+using PhantomEngine2D.BaseObjects;
+using PhantomEngine2D.DataTypes;
+
+
+namespace MinionsPuzzleLevelLib
+{
+    /// <summary>
+    /// This is a map tile object that also carries an integer Id.
+    /// </summary>
+    public interface IActiveObject : ITile, IBaseObject
+    {
+        int Id { get; }
+    }
+}

@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace MinionsPuzzleLevelLib
+{
+    public class LevelsListSaverLoader
+    {
+        /// <summary>
+        /// Writes an Int32 count, then for each level an Int64 id, an Int32 length and that many
+        /// bytes; the reader below expects this order.
+        /// </summary>
+        public MemoryStream SaveToMemoryStream(List<LevelSaveData> levelSaveDatas)
+        {
+            MemoryStream ms = new MemoryStream();
+            BinaryWriter reader = new BinaryWriter(ms);
+
+            int count = Convert.ToInt32(levelSaveDatas.Count);
+            reader.Write(count);
+            reader.Flush();
+            for (int i = 0; i < levelSaveDatas.Count; i++)
+            {
+                reader.Write(levelSaveDatas[i].LevelId);
+                reader.Write((Int32)(levelSaveDatas[i].LevelData.Length));
+                reader.Write(levelSaveDatas[i].LevelData.ToArray());
+                reader.Flush();
+            }
+            reader.Flush();
+            // The stream is left at its end; LoadFromMemoryStream rewinds to 0 itself.
+            return ms;
+        }
+
+        public List<LevelSaveData> LoadFromMemoryStream(MemoryStream ms)
+        {
+            ms.Position = 0;
+            List<LevelSaveData> levelSaveDatas = new List<LevelSaveData>();
+
+            // Disposing the reader also closes the passed stream, so it cannot be read again
+            // afterwards.
+            using (
+                BinaryReader reader = new BinaryReader(ms))
+            {
+                int count = reader.ReadInt32();
+                for (int i = 0; i < count; i++)
+                {
+                    long id = reader.ReadInt64();
+                    int lenth = reader.ReadInt32();
+                    // Each level gets its own stream copy, so the results stay usable after the
+                    // source closes.
+                    byte[] bytes = reader.ReadBytes(lenth);
+                    MemoryStream levelms = new MemoryStream(bytes);
+
+                    LevelSaveData levelSaveData = new LevelSaveData(levelms, id);
+                    levelSaveDatas.Add(levelSaveData);
+                }
+            }
+            return levelSaveDatas;
+        }
+
+      
+    }
+}
