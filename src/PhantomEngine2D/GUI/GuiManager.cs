@@ -1,0 +1,112 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using PhantomEngine2D.InputManagers;
+
+namespace PhantomEngine2D.GUI
+{
+    /// <summary>
+    /// Lays a tree of controls out in its rectangle, passes them the press and release from
+    /// InputManager and draws them with its own SpriteBatch.
+    /// </summary>
+    public class GuiManager
+    {
+        private readonly Rectangle m_rect;
+        private readonly SpriteBatch m_spriteBatch;
+        private ContentElement m_root;
+        private ContentElement m_pressed;
+        private ContentElement m_captured;
+        private bool m_invalid;
+
+        public GuiManager(GraphicsDevice graphicsDevice, Rectangle rect)
+        {
+            m_rect = rect;
+            m_spriteBatch = new SpriteBatch(graphicsDevice);
+        }
+
+        public ContentElement RootElement
+        {
+            get { return m_root; }
+            set
+            {
+                m_root = value;
+                m_invalid = true;
+            }
+        }
+
+        internal void Invalidate()
+        {
+            m_invalid = true;
+        }
+
+        /// <summary>
+        /// The captured element gets the next release wherever the pointer is.
+        /// </summary>
+        public void CaptureMouse(ContentElement element)
+        {
+            m_captured = element;
+        }
+
+        public void ReleaseMouse(ContentElement element)
+        {
+            if (m_captured == element)
+            {
+                m_captured = null;
+            }
+        }
+
+        /// <summary>
+        /// A release goes to the captured element, else to the element under the pointer if the
+        /// press went to it too, so a press on another screen clicks nothing here.
+        /// </summary>
+        public void Update(GameTime gameTime)
+        {
+            if (m_root == null)
+                return;
+            Layout();
+            Point position = InputManager.MousePosition;
+            if (InputManager.IsMouseDown)
+            {
+                m_pressed = m_root.HitTest(position);
+                if (m_pressed != null)
+                {
+                    m_pressed.OnMouseDown();
+                }
+            }
+            if (InputManager.IsMouseUp)
+            {
+                ContentElement target = m_captured;
+                if (target == null && m_pressed != null && m_root.HitTest(position) == m_pressed)
+                {
+                    target = m_pressed;
+                }
+                m_pressed = null;
+                if (target != null)
+                {
+                    target.OnMouseUp();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Draws the tree in a batch of its own, so it is called after the screen's batch ended.
+        /// </summary>
+        public void Draw(GameTime gameTime)
+        {
+            if (m_root == null)
+                return;
+            Layout();
+            m_spriteBatch.Begin();
+            m_root.Draw(m_spriteBatch);
+            m_spriteBatch.End();
+        }
+
+        private void Layout()
+        {
+            if (m_invalid)
+            {
+                m_invalid = false;
+                m_root.Arrange(this, m_rect);
+            }
+        }
+    }
+}
