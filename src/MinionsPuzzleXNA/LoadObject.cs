@@ -6,9 +6,9 @@ namespace MinionsPuzzleXNA
     /// <summary>
     /// Loops all its frames nonstop through the base Update.
     /// </summary>
-    class AnimationNonStop : BaseObject
+    class LoadObject : BaseObject
     {
-        public AnimationNonStop(int XPos, int YPos, Texture2D[] textures, int width, int height) : base(XPos, YPos, textures, width, height)
+        public LoadObject(int XPos, int YPos, Texture2D[] textures, int width, int height) : base(XPos, YPos, textures, width, height)
         {
         }
     }
