@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework.Graphics;
 
 using PhantomEngine2D.Map2D;
 using PhantomEngine2D.BaseObjects;
-using PhantomEngine2D.DataTypes;
 
 
 namespace MinionsPuzzleLevelLib

@@ -5,9 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using PhantomEngine2D.Map2D;
 using MinionsPuzzleLevelLib;
-using PhantomEngine2D.Audio;
 using MinionsPuzzleXNA.Screens;
-using PhantomEngine2D.Algorithms;
 
 namespace MinionsPuzzleXNA
 {

@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using PhantomEngine2D;
 using PhantomEngine2D.BaseObjects;
-using PhantomEngine2D.ExtendedScreen;
 using PhantomEngine2D.GUI;
 using PhantomEngine2D.ScreenManager;
 using System.Threading;
