@@ -71,8 +71,9 @@ namespace MinionsPuzzleXNA.Screens.FinishScreen
             
             // The zero-based position of the just-solved level within its category.
             int index = levels.IndexOf(level);
-            // The next button is hidden when the solved level is the last one in the category.
-            if (index + 1 == levels.Count)
+            // The next button is hidden on the last level of the last category; on the last level
+            // of any other, it moves on to the next category.
+            if (index + 1 == levels.Count && !loader.GetLevelsDatsList().Contains(Commons.selectedCateg + 1))
             {
                 nextLvlBtn.IsVisible = false;
             }
@@ -269,6 +270,7 @@ namespace MinionsPuzzleXNA.Screens.FinishScreen
                     if (levels.Count > 0)
                     {
                         Commons.levelSaveData = levels[0];
+                        Commons.LevelNumber = 1;
 
                         audioManager.StopAllSounds();
                         ScreenManager.ActivateScreenByName("GameScreen");
