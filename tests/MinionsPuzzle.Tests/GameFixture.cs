@@ -7,6 +7,7 @@ using System.Threading;
 using CydeZo;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Media;
 using MinionsPuzzleXNA.Screens.LevelScreen;
 using PhantomEngine2D.InputManagers;
 using PhantomEngine2D.ScreenManager;
@@ -42,6 +43,11 @@ namespace MinionsPuzzle.Tests
 
         public Game1 Game { get; private set; }
 
+        /// <summary>
+        /// The song MediaPlayer had right after the start.
+        /// </summary>
+        public string SongAtStart { get; private set; }
+
         public GameFixture()
         {
             ClearSaves();
@@ -54,6 +60,7 @@ namespace MinionsPuzzle.Tests
             {
                 Game = new Game1();
                 Game.RunOneFrame();
+                SongAtStart = MediaPlayer.Queue.ActiveSong.Name;
                 target = new RenderTarget2D(Game.GraphicsDevice, 800, 480);
             });
         }
@@ -63,6 +70,7 @@ namespace MinionsPuzzle.Tests
         /// </summary>
         public void Do(Action action)
         {
+            Update = ScreenManager.Update;
             ExceptionDispatchInfo error = null;
             using (ManualResetEventSlim done = new ManualResetEventSlim())
             {

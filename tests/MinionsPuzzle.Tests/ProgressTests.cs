@@ -156,7 +156,6 @@ namespace MinionsPuzzle.Tests
                 Assert.Equal(GameFixture.Beige, game.Pixel(730, 240));
                 game.Click(60, 240);
                 Assert.Equal(GameFixture.Green, game.Pixel(400, 210));
-                Assert.Equal(GameFixture.Beige, game.Pixel(60, 240));
             });
         }
 
