@@ -19,31 +19,35 @@ namespace PhantomEngine2D.GUI
         }
 
         /// <summary>
-        /// Big enough for its set size and for each child with its margins.
+        /// Big enough for its set size and for what its children take.
         /// </summary>
         protected override Point OnMeasure(Point point)
         {
-            Point size = base.OnMeasure(point);
-            foreach (ContentElement child in m_children)
-            {
-                Point childSize = child.MeasureWithMargins(point);
-                size = new Point(Math.Max(size.X, childSize.X), Math.Max(size.Y, childSize.Y));
-            }
-            return size;
+            Point size = PlaceChildren(point, null);
+            return new Point(Math.Max(Width, size.X), Math.Max(Height, size.Y));
         }
 
         internal override void Arrange(GuiManager manager, Rectangle area)
         {
             base.Arrange(manager, area);
-            ArrangeChildren(manager);
+            PlaceChildren(new Point(m_bounds.Width, m_bounds.Height), manager);
         }
 
-        protected virtual void ArrangeChildren(GuiManager manager)
+        /// <summary>
+        /// Returns the size the children take with their margins; given a manager, it also arranges
+        /// them. Here each child is placed inside the whole container.
+        /// </summary>
+        protected virtual Point PlaceChildren(Point available, GuiManager manager)
         {
+            Point size = Point.Zero;
             foreach (ContentElement child in m_children)
             {
-                child.Arrange(manager, m_bounds);
+                if (manager != null)
+                    child.Arrange(manager, m_bounds);
+                Point childSize = child.MeasureWithMargins(available);
+                size = new Point(Math.Max(size.X, childSize.X), Math.Max(size.Y, childSize.Y));
             }
+            return size;
         }
 
         public override void Draw(SpriteBatch sprite)

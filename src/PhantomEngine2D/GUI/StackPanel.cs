@@ -11,20 +11,7 @@ namespace PhantomEngine2D.GUI
     {
         public GuiOrientation Orientation;
 
-        protected override Point OnMeasure(Point point)
-        {
-            return PlaceChildren(point, null);
-        }
-
-        protected override void ArrangeChildren(GuiManager manager)
-        {
-            PlaceChildren(new Point(m_bounds.Width, m_bounds.Height), manager);
-        }
-
-        /// <summary>
-        /// Returns the size the children take; with a manager it also arranges them.
-        /// </summary>
-        private Point PlaceChildren(Point available, GuiManager manager)
+        protected override Point PlaceChildren(Point available, GuiManager manager)
         {
             Point size = Point.Zero;
             foreach (ContentElement child in m_children)

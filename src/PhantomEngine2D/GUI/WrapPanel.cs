@@ -16,20 +16,7 @@ namespace PhantomEngine2D.GUI
             Invalidate();
         }
 
-        protected override Point OnMeasure(Point point)
-        {
-            return PlaceCells(point, null);
-        }
-
-        protected override void ArrangeChildren(GuiManager manager)
-        {
-            PlaceCells(new Point(m_bounds.Width, m_bounds.Height), manager);
-        }
-
-        /// <summary>
-        /// Returns the size the rows take; with a manager it also arranges the children.
-        /// </summary>
-        private Point PlaceCells(Point available, GuiManager manager)
+        protected override Point PlaceChildren(Point available, GuiManager manager)
         {
             Point size = Point.Zero;
             int rowWidth = 0;
