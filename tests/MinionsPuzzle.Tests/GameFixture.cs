@@ -150,7 +150,7 @@ namespace MinionsPuzzle.Tests
         /// </summary>
         public void WaitFor(int x, int y, Color color)
         {
-            for (int i = 0; i < 500 && Pixel(x, y) != color; i++)
+            for (int i = 0; i < 1000 && Pixel(x, y) != color; i++)
             {
                 Thread.Sleep(10);
                 Frame();

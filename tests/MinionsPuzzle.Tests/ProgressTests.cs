@@ -195,6 +195,10 @@ namespace MinionsPuzzle.Tests
                 Assert.Equal(1, FinishInfo.Stars);
                 Assert.Equal(best, Results(0)[0].TimeLevel);
                 Assert.Equal(3, Results(0)[0].Stars);
+
+                // The menu button, last in the finish screen's row.
+                game.Click(505, 380);
+                game.WaitFor(770, 450, GameFixture.Orange);
             });
         }
     }
