@@ -60,8 +60,6 @@ namespace PhantomEngine2D.GUI
         /// </summary>
         public void Update(GameTime gameTime)
         {
-            if (m_root == null)
-                return;
             Layout();
             Point position = InputManager.MousePosition;
             if (InputManager.IsMouseDown)
@@ -92,8 +90,6 @@ namespace PhantomEngine2D.GUI
         /// </summary>
         public void Draw(GameTime gameTime)
         {
-            if (m_root == null)
-                return;
             Layout();
             m_spriteBatch.Begin();
             m_root.Draw(m_spriteBatch);
