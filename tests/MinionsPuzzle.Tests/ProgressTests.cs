@@ -85,6 +85,25 @@ namespace MinionsPuzzle.Tests
                     game.WaitFor(100, 100, Color.White);
                     Assert.Equal(shipped < 16 ? 0 : 1, Commons.selectedCateg);
                     Assert.Equal(shipped < 16 ? shipped + 1 : shipped - 15, Commons.LevelNumber);
+                    if (shipped == 15)
+                    {
+                        // Back, and level 16 again from the second page.
+                        game.Click(45, 45);
+                        game.WaitFor(160, 140, GameFixture.Orange);
+                        game.Click(750, 240);
+                        game.Click(400, 240);
+                        game.WaitFor(100, 100, Color.White);
+                    }
+                    if (shipped == 16)
+                    {
+                        // Back: category 1 on its first page, with its first page dot marked.
+                        game.Click(45, 45);
+                        game.WaitFor(340, 240, GameFixture.Orange);
+                        Assert.Equal(GameFixture.Beige, game.Pixel(50, 240));
+                        Assert.Equal(GameFixture.Blue, game.Pixel(410, 455));
+                        game.Click(340, 240);
+                        game.WaitFor(100, 100, Color.White);
+                    }
                     Solve(shipped);
                     // The finish screen, with the next button but on the very last level.
                     bool last = shipped == Solutions.Length - 1;

@@ -271,6 +271,7 @@ namespace MinionsPuzzleXNA.Screens.FinishScreen
                     {
                         Commons.levelSaveData = levels[0];
                         Commons.LevelNumber = 1;
+                        MinionsPuzzleXNA.Screens.LevelScreen.LevelScreen.LevelsShift = 0;
 
                         audioManager.StopAllSounds();
                         ScreenManager.ActivateScreenByName("GameScreen");
