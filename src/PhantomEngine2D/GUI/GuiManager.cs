@@ -13,7 +13,6 @@ namespace PhantomEngine2D.GUI
         private readonly Rectangle m_rect;
         private readonly SpriteBatch m_spriteBatch;
         private ContentElement m_root;
-        private ContentElement m_pressed;
         private ContentElement m_captured;
         private bool m_invalid;
 
@@ -55,8 +54,8 @@ namespace PhantomEngine2D.GUI
         }
 
         /// <summary>
-        /// A release goes to the captured element, else to the element under the pointer if the
-        /// press went to it too, so a press on another screen clicks nothing here.
+        /// A press goes to the element under the pointer and a release to the captured element, if
+        /// any, so a press on another screen clicks nothing here.
         /// </summary>
         public void Update(GameTime gameTime)
         {
@@ -64,24 +63,15 @@ namespace PhantomEngine2D.GUI
             Point position = InputManager.MousePosition;
             if (InputManager.IsMouseDown)
             {
-                m_pressed = m_root.HitTest(position);
-                if (m_pressed != null)
+                ContentElement pressed = m_root.HitTest(position);
+                if (pressed != null)
                 {
-                    m_pressed.OnMouseDown();
+                    pressed.OnMouseDown();
                 }
             }
-            if (InputManager.IsMouseUp)
+            if (InputManager.IsMouseUp && m_captured != null)
             {
-                ContentElement target = m_captured;
-                if (target == null && m_pressed != null && m_root.HitTest(position) == m_pressed)
-                {
-                    target = m_pressed;
-                }
-                m_pressed = null;
-                if (target != null)
-                {
-                    target.OnMouseUp();
-                }
+                m_captured.OnMouseUp();
             }
         }
 
