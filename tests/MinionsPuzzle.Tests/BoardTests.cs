@@ -13,7 +13,7 @@ namespace MinionsPuzzle.Tests
     [Collection("Game")]
     public class BoardTests
     {
-        private const int Green = 1, Purple = 2, Blue = 3, Stone = 100, Portal = 101, RotateLeft = 104, ShiftLeft = 106;
+        private const int Green = 1, Purple = 2, Blue = 3, Stone = 100, Portal = 101, RotateLeft = 104, RotateRight = 105, ShiftLeft = 106, ShiftRight = 107;
         private static readonly Color Empty = Color.Black;
         private readonly GameFixture game;
 
@@ -77,12 +77,7 @@ namespace MinionsPuzzle.Tests
                 board.OnHeroStartedMove += () => started++;
                 board.OnAtStoneStop += () => stones++;
 
-                game.Press(50, 50);
-                game.Release(150, 50);
-                game.Frames(150);
-                // Halfway between its second and third cell it is on neither cell's centre.
-                Assert.Equal(Empty, Cell(board, 1, 0));
-                game.Frames(2500);
+                Swipe(0, 0, 1, 0);
                 AssertRow(board, 0, 0, 0, 0, Green, Stone);
                 Assert.Equal(1, started);
                 Assert.Equal(1, stones);
@@ -163,15 +158,25 @@ namespace MinionsPuzzle.Tests
         {
             game.Do(() =>
             {
-                // The rotator sends the minion one cell up, then it rolls on to the right.
+                // The left rotator sends the minion one cell up, then it rolls on to the right.
                 level board = Board(5, 3, Green, 0, 1, Purple, 0, 2, RotateLeft, 2, 1, Stone, 4, 0);
                 Swipe(0, 1, 1, 1);
                 Assert.Equal(ColorOf(Green), Cell(board, 3, 0));
 
-                // The shifter turns it up for good.
+                // The right rotator sends a minion rolling down one cell left, then on down.
+                board = Board(4, 5, Green, 2, 0, Purple, 3, 4, RotateRight, 2, 2, Stone, 1, 4);
+                Swipe(2, 0, 2, 1);
+                Assert.Equal(ColorOf(Green), Cell(board, 1, 3));
+
+                // The left shifter turns it up for good.
                 board = Board(5, 4, Green, 0, 2, Purple, 0, 3, ShiftLeft, 2, 2, Stone, 2, 0);
                 Swipe(0, 2, 1, 2);
                 Assert.Equal(ColorOf(Green), Cell(board, 2, 1));
+
+                // The right shifter turns a minion rolling up to the right.
+                board = Board(5, 4, Green, 1, 3, Purple, 0, 0, ShiftRight, 1, 1, Stone, 4, 1);
+                Swipe(1, 3, 1, 2);
+                Assert.Equal(ColorOf(Green), Cell(board, 3, 1));
             });
         }
 

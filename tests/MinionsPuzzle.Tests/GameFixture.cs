@@ -48,6 +48,12 @@ namespace MinionsPuzzle.Tests
         /// </summary>
         public string SongAtStart { get; private set; }
 
+        /// <summary>
+        /// What Game1's own first frames show: the centre 3.9 s and 5.25 s after the start, then,
+        /// once the main menu has loaded, its info button, sound button, centre and top left corner.
+        /// </summary>
+        public Color[] ShownAtStart { get; private set; }
+
         public GameFixture()
         {
             ClearSaves();
@@ -62,6 +68,17 @@ namespace MinionsPuzzle.Tests
                 Game.RunOneFrame();
                 SongAtStart = MediaPlayer.Queue.ActiveSong.Name;
                 target = new RenderTarget2D(Game.GraphicsDevice, 800, 480);
+                Frames(3900);
+                Color logo = Pixel(400, 240);
+                Frames(1350);
+                Color fading = Pixel(400, 240);
+                Frames(1300);
+                for (int i = 0; i < 1000 && Pixel(770, 450) != Orange; i++)
+                {
+                    Thread.Sleep(10);
+                    Frame();
+                }
+                ShownAtStart = new[] { logo, fading, Pixel(770, 450), Pixel(30, 450), Pixel(400, 240), Pixel(45, 45) };
             });
         }
 

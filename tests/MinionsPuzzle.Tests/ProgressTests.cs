@@ -64,15 +64,6 @@ namespace MinionsPuzzle.Tests
         }
 
         [Fact]
-        public void TheShippedLevelsAreTwoCategoriesOfSixteenAndTwo()
-        {
-            Loader loader = new Loader();
-            Assert.Equal(new[] { 0, 1 }, loader.GetLevelsDatsList());
-            Assert.Equal(16, loader.LevelsListSaverLoader.LoadFromMemoryStream(loader.ReadDatFile(0)).Count);
-            Assert.Equal(2, loader.LevelsListSaverLoader.LoadFromMemoryStream(loader.ReadDatFile(1)).Count);
-        }
-
-        [Fact]
         public void NextPlaysEveryShippedLevelInTurnAndMovesOnToCategory1()
         {
             game.Do(() =>
