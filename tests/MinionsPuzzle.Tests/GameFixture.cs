@@ -73,11 +73,7 @@ namespace MinionsPuzzle.Tests
                 Frames(1350);
                 Color fading = Pixel(400, 240);
                 Frames(1300);
-                for (int i = 0; i < 1000 && Pixel(770, 450) != Orange; i++)
-                {
-                    Thread.Sleep(10);
-                    Frame();
-                }
+                StepUntil(770, 450, Orange);
                 ShownAtStart = new[] { logo, fading, Pixel(770, 450), Pixel(30, 450), Pixel(400, 240), Pixel(45, 45) };
             });
         }
@@ -167,12 +163,17 @@ namespace MinionsPuzzle.Tests
         /// </summary>
         public void WaitFor(int x, int y, Color color)
         {
+            StepUntil(x, y, color);
+            Assert.Equal(color, Pixel(x, y));
+        }
+
+        private void StepUntil(int x, int y, Color color)
+        {
             for (int i = 0; i < 1000 && Pixel(x, y) != color; i++)
             {
                 Thread.Sleep(10);
                 Frame();
             }
-            Assert.Equal(color, Pixel(x, y));
         }
 
         /// <summary>
