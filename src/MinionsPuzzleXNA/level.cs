@@ -254,6 +254,7 @@ namespace MinionsPuzzleXNA
                     // heading, and later moves and kick checks use it.
                     case ((int)ObjectNumber.ShiftLeft):
                         {
+                            MinionMoveDirection origDirection = direction;
                             if (direction == MinionMoveDirection.up)
                             {
                                 direction = MinionMoveDirection.left;
@@ -271,10 +272,11 @@ namespace MinionsPuzzleXNA
                                 direction = MinionMoveDirection.up;
                             }
                             // If the turned heading leads straight off the field, the path stops
-                            // before the shift tile and does not enter it.
+                            // before the shift tile and does not enter it, on the old heading.
                             Vector2 nextnextpos = getNextPos(nextpos, direction);
                             if (!PosIsOnField(nextnextpos))
                             {
+                                direction = origDirection;
                                 return path;
                             }
                             path.Add(nextpos);
@@ -283,6 +285,7 @@ namespace MinionsPuzzleXNA
                         }
                     case ((int)ObjectNumber.ShiftRight):
                         {
+                            MinionMoveDirection origDirection = direction;
                             if (direction == MinionMoveDirection.up)
                             {
                                 direction = MinionMoveDirection.right;
@@ -302,6 +305,7 @@ namespace MinionsPuzzleXNA
                             Vector2 nextnextpos = getNextPos(nextpos, direction);
                             if (!PosIsOnField(nextnextpos))
                             {
+                                direction = origDirection;
                                 return path;
                             }
                             path.Add(nextpos);
@@ -442,6 +446,11 @@ namespace MinionsPuzzleXNA
                  TileNumber == (int)ObjectNumber.portalGroup2 ||
                  TileNumber == (int)ObjectNumber.portalGroup3)
             {
+                // A way out of a portal that leads back into its own pair would go round for ever.
+                if (this.map2d[(int)path[0].X, (int)path[0].Y] == TileNumber)
+                {
+                    return false;
+                }
                 // probe wether hero can ever fly out of this specific portal
                 if (CanOutOfPortal(path, direct))
                 {

@@ -150,6 +150,11 @@ namespace MinionsPuzzle.Tests
                 Swipe(0, 0, 1, 0);
                 Assert.Equal(ColorOf(Green), Cell(board, 1, 0));
                 Assert.Equal(Empty, Cell(board, 3, 2));
+
+                // Out of the partner the way leads back into the portal it entered: it steps back.
+                board = Board(6, 2, Portal, 0, 0, Green, 2, 0, Portal, 5, 0, Purple, 0, 1);
+                Swipe(2, 0, 3, 0);
+                Assert.Equal(ColorOf(Green), Cell(board, 4, 0));
             });
         }
 
@@ -177,6 +182,11 @@ namespace MinionsPuzzle.Tests
                 board = Board(5, 4, Green, 1, 3, Purple, 0, 0, ShiftRight, 1, 1, Stone, 4, 1);
                 Swipe(1, 3, 1, 2);
                 Assert.Equal(ColorOf(Green), Cell(board, 3, 1));
+
+                // A shifter that would turn it off the board stops it in front, on its own heading.
+                board = Board(5, 3, Green, 0, 0, Purple, 0, 2, ShiftLeft, 3, 0);
+                Swipe(0, 0, 1, 0);
+                Assert.Equal(ColorOf(Green), Cell(board, 2, 0));
             });
         }
 
