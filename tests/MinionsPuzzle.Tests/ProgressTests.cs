@@ -178,22 +178,24 @@ namespace MinionsPuzzle.Tests
                 game.OpenLevelScreen(0);
                 game.Click(160, 140);
                 game.WaitFor(100, 100, Color.White);
+                Thread.Sleep(1000);
                 Solve(0);
                 game.WaitFor(400, 310, GameFixture.Orange);
-                // The first solve opens the first two levels and keeps the stars of the first.
+                // The first solve opens the first two levels and keeps the time and stars of the first.
                 Assert.True(FinishInfo.TimeRecord);
                 List<LevelResData> results = Results(0);
                 Assert.Equal(16, results.Count);
                 Assert.Equal(new byte[] { 3, 0, 0 }, results.Take(3).Select(result => result.Stars));
                 Assert.Equal(new[] { false, false, true }, results.Take(3).Select(result => result.IsBlockedLevel));
+                Assert.InRange(results[0].TimeLevel, 1000, 60000);
 
-                // Replayed: any time beats the first, which was saved as the worst.
+                // Replayed faster: the new time is saved.
                 game.Click(295, 380);
                 game.WaitFor(100, 100, Color.White);
                 Solve(0);
                 Assert.True(FinishInfo.TimeRecord);
                 int best = Results(0)[0].TimeLevel;
-                Assert.True(best < int.MaxValue);
+                Assert.True(best < results[0].TimeLevel);
 
                 // Slower, with the clock run down to one star: neither time nor stars are saved.
                 game.Click(295, 380);
@@ -205,6 +207,16 @@ namespace MinionsPuzzle.Tests
                 Assert.Equal(1, FinishInfo.Stars);
                 Assert.Equal(best, Results(0)[0].TimeLevel);
                 Assert.Equal(3, Results(0)[0].Stars);
+
+                // Results kept from before level 1 and level 2 were in the category: a solve of
+                // level 1 is a record and opens level 2.
+                results = Results(0).Skip(2).ToList();
+                ResSaver.SaveMS(new ResLoader().LevelsResListSaverLoader.SaveToMemoryStream(results));
+                game.Click(295, 380);
+                game.WaitFor(100, 100, Color.White);
+                Solve(0);
+                Assert.True(FinishInfo.TimeRecord);
+                Assert.False(Results(0).Single(result => result.IdLevel == 2).IsBlockedLevel);
 
                 // The menu button, last in the finish screen's row.
                 game.Click(505, 380);

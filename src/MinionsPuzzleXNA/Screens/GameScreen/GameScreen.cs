@@ -43,7 +43,7 @@ namespace MinionsPuzzleXNA.Screens.GameScreen
         /// Set by the loader thread only after textures and the level exist; Update and Draw touch
         /// the board only once this is true.
         /// </summary>
-        private bool _isDataLoaded = false;
+        private volatile bool _isDataLoaded = false;
         private Thread LoadDataThread;
 
         private Texture2D backGound;
@@ -444,10 +444,24 @@ namespace MinionsPuzzleXNA.Screens.GameScreen
                 else
                 {
                     // No stored result for this level yet, so its first time and stars are
-                    // recorded as they are.
+                    // recorded as they are, as a record, and the next level is unlocked.
                     LevelResData LevelRes
                              = new LevelResData(Commons.levelSaveData.LevelId, false, (int)FinishScreen.FinishInfo.GameTime.TotalMilliseconds, FinishScreen.FinishInfo.Stars);
                     levelsResDatas.Add(LevelRes);
+                    FinishScreen.FinishInfo.TimeRecord = true;
+                    var nextLevIndex = levels.IndexOf(tmplev) + 1;
+                    if (nextLevIndex < levels.Count)
+                    {
+                        LevelResData nextLevelRes = levelsResDatas.Where(levelResData => levelResData.IdLevel == levels[nextLevIndex].LevelId).FirstOrDefault();
+                        if (nextLevelRes == null)
+                        {
+                            levelsResDatas.Add(new LevelResData(levels[nextLevIndex].LevelId, false, int.MaxValue, 0));
+                        }
+                        else
+                        {
+                            nextLevelRes.IsBlockedLevel = false;
+                        }
+                    }
 
 
                     MemoryStream finalbuff = loader
@@ -471,9 +485,10 @@ namespace MinionsPuzzleXNA.Screens.GameScreen
                     {
                         var level = levels[i];
                         LevelResData fd = new LevelResData(level.LevelId, true, int.MaxValue, 0);
-                        if (i == 0)
+                        if (level.LevelId == Commons.levelSaveData.LevelId)
                         {
                             fd.Stars = FinishScreen.FinishInfo.Stars;
+                            fd.TimeLevel = (int)FinishScreen.FinishInfo.GameTime.TotalMilliseconds;
                         }
                         if (i < 2)
                         {
