@@ -113,6 +113,7 @@ namespace MinionsPuzzleXNA
                         // Once within 5 px of the end, location snaps back to the start for the
                         // next loop, and the release animation plays at the end point.
                         _down.StartAnimation();
+                        _up.StartAnimation();
                         _handrectpos = location = _down.Pos;
                         _handrect.X = (int)_handrectpos.X;
                         _handrect.Y = (int)_handrectpos.Y;

@@ -27,6 +27,11 @@ namespace MinionsPuzzle.Tests
                 game.WaitFor(100, 100, Color.White);
                 // The hand lies over the green minion of level 1 until the first touch.
                 Assert.NotEqual(GameFixture.Green, game.Pixel(190, 290));
+                // It slides to between the minions and lets go there before it starts over.
+                Color hand = new Color(160, 160, 160);
+                game.WaitFor(400, 300, hand);
+                game.Frames(320);
+                Assert.Equal(hand, game.Pixel(400, 300));
                 game.Click(400, 150);
                 Assert.Equal(GameFixture.Green, game.Pixel(190, 290));
 
