@@ -24,7 +24,7 @@ namespace MinionsPuzzleXNA.Screens.LevelScreen
         private Color myColor = new Color(162, 203, 236);
 
         //Условия отображения объектов на экране
-        private bool _isDataLoaded;
+        private volatile bool _isDataLoaded;
         private bool isLoadTexture = false;
    
         LoadObject loadAnimation;
@@ -230,8 +230,8 @@ namespace MinionsPuzzleXNA.Screens.LevelScreen
              
                 _font = Commons.Content.Load<SpriteFont>("fonts/font");
                 backGround = Commons.Content.Load<Texture2D>("Screen/LevelScreen/MainCategory/Background");
-                _star = Commons.Content.Load<Texture2D>("Screen/LevelScreen/MainCategory/stargrayed");
-                _starGrayed = Commons.Content.Load<Texture2D>("Screen/LevelScreen/MainCategory/star");
+                _star = Commons.Content.Load<Texture2D>("Screen/LevelScreen/MainCategory/star");
+                _starGrayed = Commons.Content.Load<Texture2D>("Screen/LevelScreen/MainCategory/stargrayed");
 
                 _circle = Commons.Content.Load<Texture2D>("Screen/LevelScreen/MainCategory/circle");
                 _circleBlue = Commons.Content.Load<Texture2D>("Screen/LevelScreen/MainCategory/circleBlue");
