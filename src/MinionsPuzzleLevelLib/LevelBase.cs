@@ -165,7 +165,6 @@ namespace MinionsPuzzleLevelLib
             LevelDataLoader levelDataLoader = new LevelDataLoader();
             if (levelDataLoader.Load(data) == true)
             {
-                // MapSize is set first because GenerateNewMap takes its width from MapSize.X.
                 MapSize = new Vector2(levelDataLoader.x,levelDataLoader.y);
                 //generate empty map of size from data
                 GenerateNewMap(levelDataLoader.x, levelDataLoader.y);

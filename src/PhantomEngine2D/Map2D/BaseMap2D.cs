@@ -87,9 +87,7 @@ namespace PhantomEngine2D.Map2D
         /// <param name="YCount">count of y tiles</param>
         public void GenerateNewMap(int XCount, int YCount)
         {
-            // Only the height comes from the arguments; the width keeps the current MapSize.X, so
-            // callers set MapSize first.
-            MapSize = new Vector2(MapSize.X, YCount);
+            MapSize = new Vector2(XCount, YCount);
             // Tile size in pixels is the area divided by cell count, e.g. a 400-pixel wide area
             // with 8 columns gives 50.
             tilewidth = _rect.Width/MapSize.X;
