@@ -77,6 +77,8 @@ namespace MinionsPuzzleLevelLib
                 // plays once and then returns to idle.
                 m = cryAnim;
                 _cry = value;
+                // The wait is ended so the crying animation plays at once.
+                _curinterval = _interval;
             }
         }
 
