@@ -85,7 +85,7 @@ namespace CydeZo
             size_ratio = (float)Commons.ScreenSize.Width / (float)800;
             InputManager.Initialize();
 
-            IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication();
+            using IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication();
 
             // audio.sav holds a single boolean. If the file is missing, the audio manager keeps
             // its own default Enabled value.

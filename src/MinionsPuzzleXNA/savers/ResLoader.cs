@@ -22,7 +22,7 @@ namespace MinionsPuzzleXNA.savers
         /// </summary>
         public List<int> GetLevelsDatsList()
         {
-            IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication();
+            using IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication();
             List<int> ids = new List<int>();
             foreach (string name in store.GetFileNames("res*.dat"))
             {
@@ -33,7 +33,7 @@ namespace MinionsPuzzleXNA.savers
 
         public MemoryStream ReadDatFile(int id)
         {
-            IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication();
+            using IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication();
             MemoryStream ms = new MemoryStream();
             using (IsolatedStorageFileStream stream = store.OpenFile(FileName(id), FileMode.Open))
             {

@@ -10,7 +10,7 @@ namespace MinionsPuzzleXNA.savers
         /// </summary>
         public static void SaveMS(MemoryStream ms)
         {
-            IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication();
+            using IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication();
             using (IsolatedStorageFileStream stream = store.CreateFile(ResLoader.FileName(Commons.selectedCateg)))
             {
                 ms.WriteTo(stream);

@@ -280,7 +280,7 @@ namespace MinionsPuzzleXNA.Screens.CategoryScreen
 
         SpriteFont _font;
         SpriteFont _smallfont;
-        private bool _isDataLoaded;
+        private volatile bool _isDataLoaded;
         private bool isLoadTexture;
         /// <summary>
         /// Reloads the category and result lists from disk on every call, so counts reflect

@@ -46,7 +46,7 @@ namespace MinionsPuzzleXNA.Screens.FinishScreen
         {
             sprite.Draw(_bg, _drawRect, Color.White);
            
-            sprite.DrawString(_font, "", Vector2.Zero, Color.White,0, Vector2.Zero, scale, SpriteEffects.None, 0);
+            sprite.DrawString(_font, _text, textpos, Color.White,0, Vector2.Zero, scale, SpriteEffects.None, 0);
         }
         
     }

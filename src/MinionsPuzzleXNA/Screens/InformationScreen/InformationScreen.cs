@@ -14,7 +14,7 @@ namespace MinionsPuzzleXNA.Screens.InformationScreen
     /// </summary>
     internal class InformationScreen : Screen
     {
-        bool _isDataLoaded;
+        volatile bool _isDataLoaded;
         float size_ratio;
         LoadObject loadAnimation;
 
@@ -49,6 +49,7 @@ namespace MinionsPuzzleXNA.Screens.InformationScreen
             // the ratio is 1.5.
             size_ratio = Commons.ScreenSize.Width / 800f;
             rectText = new Rectangle((int)(171 * size_ratio), (int)(480 * size_ratio), (int)(457 * size_ratio), (int)(1317 * size_ratio));
+            yshift = rectText.Y;
             // Assets load only once; returning to this screen reuses them.
             if (!_isDataLoaded)
             {

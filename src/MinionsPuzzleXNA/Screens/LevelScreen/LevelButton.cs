@@ -200,7 +200,7 @@ namespace MinionsPuzzleXNA.Screens.LevelScreen
                 }
                 else
                 {
-                    _isVisible = false;
+                    _isVisible = value;
                 }
                 Invalidate();
             }
@@ -294,7 +294,8 @@ namespace MinionsPuzzleXNA.Screens.LevelScreen
         }
 
         /// <summary>
-        /// Capturing the mouse routes the matching release to this button.
+        /// Capturing the mouse routes the matching release to this button, which shows its clicked
+        /// drawable until then.
         /// </summary>
         public override void OnMouseDown()
         {
@@ -302,16 +303,20 @@ namespace MinionsPuzzleXNA.Screens.LevelScreen
             {
                 Manager.CaptureMouse(this);
             }
+            if (m_clicked != null && !_isBlocked)
+            {
+                m_current = State.Clicked;
+            }
             base.OnMouseDown();
         }
 
         /// <summary>
-        /// A release always ends the pressed state; Click fires only when the button is not
-        /// blocked.
+        /// A release always ends the pressed state, back to Green at zero stars; Click fires only
+        /// when the button is not blocked.
         /// </summary>
         public override void OnMouseUp()
         {
-            m_current = State.Normal;
+            m_current = _numderOfStars == 0 ? State.Green : State.Normal;
             if (_isBlocked)
             {
                 m_current = State.Blocked;

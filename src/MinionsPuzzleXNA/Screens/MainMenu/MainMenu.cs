@@ -20,7 +20,7 @@ namespace MinionsPuzzleXNA.Screens.MainMenu
     class MainMenu : Screen
     {
         private Color myColor = new Color(162, 203, 236);
-        bool _isDataLoaded;
+        volatile bool _isDataLoaded;
 
         public static CheckBox musicBtn = new CheckBox();
         private GuiContainer globalContainer = new GuiContainer();
@@ -204,7 +204,7 @@ namespace MinionsPuzzleXNA.Screens.MainMenu
         /// </summary>
         void musicBtn_Click(object sender, EventArgs e)
         {
-            IsolatedStorageFile Read = IsolatedStorageFile.GetUserStoreForApplication();
+            using IsolatedStorageFile Read = IsolatedStorageFile.GetUserStoreForApplication();
             if (Read.FileExists("audio.sav"))
             {
                 using (IsolatedStorageFileStream _fStream = Read.OpenFile("audio.sav", FileMode.Open))
