@@ -393,6 +393,29 @@ namespace MinionsPuzzleXNA.Screens.GameScreen
                     .FirstOrDefault();
 
 
+                //Если есть уровень следующий?
+                var curLevIndex = levels.IndexOf(tmplev);
+                // Unlocks the next level, or adds an unlocked entry for it with the worst time
+                // and zero stars, whether or not this level has a stored result.
+                if (curLevIndex + 1 < levels.Count)
+                {
+                    LevelSaveData nextlev = levels[curLevIndex + 1];
+                    LevelResData nextLevelRes
+                        = levelsResDatas
+                        .Where(levelResData => levelResData.IdLevel == nextlev.LevelId)
+                        .FirstOrDefault();
+                    if (nextLevelRes == null)
+                    {
+                        var tmpLevelRes = new LevelResData(nextlev.LevelId, false, int.MaxValue, 0);
+                        levelsResDatas.Add(tmpLevelRes);
+                    }
+                    else
+                    {
+                        nextLevelRes.IsBlockedLevel = false;
+                    }
+
+                }
+
                 if (curLevelRes != null)
                 {
                     // Results are overwritten only when the new time beats the stored one; stars
@@ -410,29 +433,6 @@ namespace MinionsPuzzleXNA.Screens.GameScreen
                         FinishScreen.FinishInfo.TimeRecord = false;
                     }
 
-                    //Если есть уровень следующий?
-                    var curLevIndex = levels.IndexOf(tmplev);
-                    // Unlocks the next level, or adds an unlocked entry for it with the worst time
-                    // and zero stars.
-                    if (curLevIndex + 1 < levels.Count)
-                    {
-                        LevelSaveData nextlev = levels[curLevIndex + 1];
-                        LevelResData nextLevelRes
-                            = levelsResDatas
-                            .Where(levelResData => levelResData.IdLevel == nextlev.LevelId)
-                            .FirstOrDefault();
-                        if (nextLevelRes == null)
-                        {
-                            var tmpLevelRes = new LevelResData(nextlev.LevelId, false, int.MaxValue, 0);
-                            levelsResDatas.Add(tmpLevelRes);
-                        }
-                        else
-                        {
-                            nextLevelRes.IsBlockedLevel = false;
-                        }
-
-                    }
-
 
                     MemoryStream finalbuff = loader
                         .LevelsResListSaverLoader
@@ -444,24 +444,11 @@ namespace MinionsPuzzleXNA.Screens.GameScreen
                 else
                 {
                     // No stored result for this level yet, so its first time and stars are
-                    // recorded as they are, as a record, and the next level is unlocked.
+                    // recorded as they are, as a record.
                     LevelResData LevelRes
                              = new LevelResData(Commons.levelSaveData.LevelId, false, (int)FinishScreen.FinishInfo.GameTime.TotalMilliseconds, FinishScreen.FinishInfo.Stars);
                     levelsResDatas.Add(LevelRes);
                     FinishScreen.FinishInfo.TimeRecord = true;
-                    var nextLevIndex = levels.IndexOf(tmplev) + 1;
-                    if (nextLevIndex < levels.Count)
-                    {
-                        LevelResData nextLevelRes = levelsResDatas.Where(levelResData => levelResData.IdLevel == levels[nextLevIndex].LevelId).FirstOrDefault();
-                        if (nextLevelRes == null)
-                        {
-                            levelsResDatas.Add(new LevelResData(levels[nextLevIndex].LevelId, false, int.MaxValue, 0));
-                        }
-                        else
-                        {
-                            nextLevelRes.IsBlockedLevel = false;
-                        }
-                    }
 
 
                     MemoryStream finalbuff = loader
