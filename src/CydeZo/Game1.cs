@@ -82,7 +82,7 @@ namespace CydeZo
         protected override void Initialize()
         {
             // This is the scale of the current Commons.ScreenSize width relative to 800.
-            size_ratio = (float)Commons.ScreenSize.Width / (float)800;
+            size_ratio = Commons.ScreenSize.Width / 800f;
             InputManager.Initialize();
 
             using IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication();
@@ -175,7 +175,6 @@ namespace CydeZo
             int shiftx = (realscreenwidth - virtualscreen.Width) / 2;
             virtualscreen.Y = shifty;
             virtualscreen.X = shiftx;
-            Viewport vp = new Viewport(shiftx, shifty, realscreenheight, realscreenwidth);
             // InputManager receives the letterbox offset and the virtual-units-per-pixel ratio.
             InputManager.shifty = shifty;
             InputManager.shiftx = shiftx;

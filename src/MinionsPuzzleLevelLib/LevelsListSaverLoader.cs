@@ -15,8 +15,7 @@ namespace MinionsPuzzleLevelLib
             MemoryStream ms = new MemoryStream();
             BinaryWriter reader = new BinaryWriter(ms);
 
-            int count = Convert.ToInt32(levelSaveDatas.Count);
-            reader.Write(count);
+            reader.Write(levelSaveDatas.Count);
             reader.Flush();
             for (int i = 0; i < levelSaveDatas.Count; i++)
             {

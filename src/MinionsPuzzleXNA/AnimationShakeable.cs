@@ -63,8 +63,7 @@ namespace MinionsPuzzleXNA
                 // so it never drifts away.
                 int x=Commons.r.Next(-ShakeLenth,ShakeLenth);
                 int y=Commons.r.Next(-ShakeLenth,ShakeLenth);
-                Vector2 delta1 = new Vector2(x,y);
-                destination = _origPos + delta1;
+                destination = _origPos + new Vector2(x,y);
                 
             }
 

@@ -144,7 +144,7 @@ namespace PhantomEngine2D.BaseObjects
             _rect_In_World = new Rectangle(XPos, YPos, width, height);
             // _origin is still zero here, so rect starts at the raw position; the Pos assignment
             // below moves it by half the size.
-            rect = new Rectangle((int) XPos + (int) _origin.X, (int) YPos + (int) _origin.Y, width, height);
+            rect = new Rectangle(XPos + (int) _origin.X, YPos + (int) _origin.Y, width, height);
 
             _textures2D = textures;
             // Only the first texture sets the origin, so every frame is expected to share its

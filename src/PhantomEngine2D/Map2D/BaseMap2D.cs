@@ -166,8 +166,7 @@ namespace PhantomEngine2D.Map2D
                 Rectangle rect = Struct4MouseC.Rect;
                 if (rect.Intersects(posr))
                 {
-                    Vector2 out_pos = Struct4MouseC.PosOnMap;
-                    return out_pos;
+                    return Struct4MouseC.PosOnMap;
                 }
             }
             // (-1,-1) is returned when the point is outside every cell, matching the -1 checks

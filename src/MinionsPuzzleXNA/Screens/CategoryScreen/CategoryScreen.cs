@@ -318,8 +318,7 @@ namespace MinionsPuzzleXNA.Screens.CategoryScreen
                             List<MinionsPuzzleXNA.savers.LevelResData> resList = resLoader.LevelsResListSaverLoader.LoadFromMemoryStream(resLoader.ReadDatFile(i));
                             // A level counts as open when it is not blocked and has at least one
                             // star.
-                            int tmpCount = resList.Where((LevelResData i1) => { return !i1.IsBlockedLevel && i1.Stars > 0; }).Count();
-                            levelsLeft = tmpCount;
+                            levelsLeft = resList.Where((LevelResData i1) => { return !i1.IsBlockedLevel && i1.Stars > 0; }).Count();
 
                             resList = null;
                         }
@@ -490,7 +489,7 @@ namespace MinionsPuzzleXNA.Screens.CategoryScreen
 
                 Vector2 size = _font.MeasureString(tolalCategText);
                 Vector2 pos = Vector2.Zero;
-                pos.X = Commons.ScreenSize.Center.X - size.X / 2; ;
+                pos.X = Commons.ScreenSize.Center.X - size.X / 2;
                 pos.Y = Commons.ScreenSize.Top + (int)(12 * size_ratio);
                
                 Commons.SpriteBatch.DrawString(_font, tolalCategText, pos, colorText);

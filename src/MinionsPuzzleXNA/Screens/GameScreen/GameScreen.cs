@@ -93,8 +93,8 @@ namespace MinionsPuzzleXNA.Screens.GameScreen
                 // Any failure resuming the ad is swallowed so the level still loads.
                 Activity1.AddsResume();
             }
-            catch (Exception e)
-            {                
+            catch (Exception)
+            {
             }
             
             
@@ -359,7 +359,7 @@ namespace MinionsPuzzleXNA.Screens.GameScreen
             ResLoader loader = new ResLoader();
             var loader2 = new Loader();
             var categoryList = loader.GetLevelsDatsList();
-            var levelsResDatas = (List < LevelResData >) null;
+            List<LevelResData> levelsResDatas = null;
             var levels = loader2
                 .LevelsListSaverLoader            
                 .LoadFromMemoryStream
@@ -406,8 +406,7 @@ namespace MinionsPuzzleXNA.Screens.GameScreen
                         .FirstOrDefault();
                     if (nextLevelRes == null)
                     {
-                        var tmpLevelRes = new LevelResData(nextlev.LevelId, false, int.MaxValue, 0);
-                        levelsResDatas.Add(tmpLevelRes);
+                        levelsResDatas.Add(new LevelResData(nextlev.LevelId, false, int.MaxValue, 0));
                     }
                     else
                     {
@@ -445,9 +444,7 @@ namespace MinionsPuzzleXNA.Screens.GameScreen
                 {
                     // No stored result for this level yet, so its first time and stars are
                     // recorded as they are, as a record.
-                    LevelResData LevelRes
-                             = new LevelResData(Commons.levelSaveData.LevelId, false, (int)FinishScreen.FinishInfo.GameTime.TotalMilliseconds, FinishScreen.FinishInfo.Stars);
-                    levelsResDatas.Add(LevelRes);
+                    levelsResDatas.Add(new LevelResData(Commons.levelSaveData.LevelId, false, (int)FinishScreen.FinishInfo.GameTime.TotalMilliseconds, FinishScreen.FinishInfo.Stars));
                     FinishScreen.FinishInfo.TimeRecord = true;
 
 

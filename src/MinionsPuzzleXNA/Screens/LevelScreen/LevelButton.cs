@@ -194,14 +194,7 @@ namespace MinionsPuzzleXNA.Screens.LevelScreen
             get { return _isVisible; }
             set
             {
-                if (_isVisible)
-                {
-                    _isVisible = value;
-                }
-                else
-                {
-                    _isVisible = value;
-                }
+                _isVisible = value;
                 Invalidate();
             }
         }

@@ -324,7 +324,7 @@ namespace MinionsPuzzleXNA.Screens.LevelScreen
             {
                 _circles_contr.Circles++;
             }
-            _circles_contr.CurCircle = (int)LevelsShift / NumLevelToShow;
+            _circles_contr.CurCircle = LevelsShift / NumLevelToShow;
         }
 
         private void rightBtnLevel_Click(object sender, EventArgs e)

@@ -327,7 +327,7 @@ namespace MinionsPuzzleXNA.Screens.MainMenu
                 Commons.SpriteBatch.Draw(textGameName, new Rectangle((int)(200 * size_ratio), (int)(45 * size_ratio), (int)(400 * size_ratio), (int)(80 * size_ratio)), Color.White);
                 // The green band spans x 0..800 and y 128..434 in layout units. It is drawn after
                 // the animations, so it lies over them.
-                Commons.SpriteBatch.Draw(green, new Rectangle((int)(0), (int)(128 * size_ratio), (int)(800 * size_ratio), (int)(306 * size_ratio)), Color.White);
+                Commons.SpriteBatch.Draw(green, new Rectangle(0, (int)(128 * size_ratio), (int)(800 * size_ratio), (int)(306 * size_ratio)), Color.White);
 
                 Commons.SpriteBatch.End();
 
