@@ -77,7 +77,7 @@ namespace MinionsPuzzleLevelLib
                         {
                             m1.AddAnimation(anim);
                         }
-                        m1.AddACrynimation(Minion1CryAnimation);
+                        m1.AddCryAnimation(Minion1CryAnimation);
                         obj = m1;
                         break;
                     case 2:
@@ -87,7 +87,7 @@ namespace MinionsPuzzleLevelLib
                         {
                             m2.AddAnimation(anim);
                         }
-                        m2.AddACrynimation(Minion2CryAnimation);
+                        m2.AddCryAnimation(Minion2CryAnimation);
                         obj = m2;
                         break;
                     case 3:
@@ -97,7 +97,7 @@ namespace MinionsPuzzleLevelLib
                         {
                             m3.AddAnimation(anim);
                         }
-                        m3.AddACrynimation(Minion3CryAnimation);
+                        m3.AddCryAnimation(Minion3CryAnimation);
                         obj = m3;
                         break;
                     case 101:

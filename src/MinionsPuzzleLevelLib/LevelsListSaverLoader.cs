@@ -13,18 +13,18 @@ namespace MinionsPuzzleLevelLib
         public MemoryStream SaveToMemoryStream(List<LevelSaveData> levelSaveDatas)
         {
             MemoryStream ms = new MemoryStream();
-            BinaryWriter reader = new BinaryWriter(ms);
+            BinaryWriter writer = new BinaryWriter(ms);
 
-            reader.Write(levelSaveDatas.Count);
-            reader.Flush();
+            writer.Write(levelSaveDatas.Count);
+            writer.Flush();
             for (int i = 0; i < levelSaveDatas.Count; i++)
             {
-                reader.Write(levelSaveDatas[i].LevelId);
-                reader.Write((Int32)(levelSaveDatas[i].LevelData.Length));
-                reader.Write(levelSaveDatas[i].LevelData.ToArray());
-                reader.Flush();
+                writer.Write(levelSaveDatas[i].LevelId);
+                writer.Write((Int32)(levelSaveDatas[i].LevelData.Length));
+                writer.Write(levelSaveDatas[i].LevelData.ToArray());
+                writer.Flush();
             }
-            reader.Flush();
+            writer.Flush();
             // The stream is left at its end; LoadFromMemoryStream rewinds to 0 itself.
             return ms;
         }

@@ -55,7 +55,7 @@ namespace MinionsPuzzleLevelLib
             animations.Add(an);
         }
 
-        public void AddACrynimation(Texture2D[] anim)
+        public void AddCryAnimation(Texture2D[] anim)
         {
             if (anim != null) cryAnim = new minion_animation(X_On_Map, Y_On_Map, anim, width, height);
         }

@@ -31,7 +31,7 @@ namespace MinionsPuzzleXNA
         public static Texture2D[] Minion2CryAnimation;
         public static Texture2D[] Minion3CryAnimation;
         public static Texture2D[] Min1Anim1;
-        public static Texture2D[] Min1Anum2;
+        public static Texture2D[] Min1Anim2;
         public static Texture2D[] Min2Anim1;
         public static Texture2D[] Min2Anim2;
         public static Texture2D[] Min3Anim1;
@@ -61,9 +61,7 @@ namespace MinionsPuzzleXNA
             Minion2CryAnimation = AnimationLoader.Load(Commons.Content, "Screen/GameScreen/MainCategory/heroPurple/AnimCry/skeleton-AnimCry", 23);
             Minion3CryAnimation = AnimationLoader.Load(Commons.Content, "Screen/GameScreen/MainCategory/heroBlue/AnimCry/skeleton-AnimCry", 26);
             Min1Anim1 = AnimationLoader.Load(Commons.Content, "Screen/GameScreen/MainCategory/heroGreen/AnimEye/skeleton-AnimEye", 19);
-            // Field names are used as they stand by other code, so renaming one means updating
-            // every user.
-            Min1Anum2 = AnimationLoader.Load(Commons.Content, "Screen/GameScreen/MainCategory/heroGreen/AnimUp/skeleton-AnimUp", 17);
+            Min1Anim2 = AnimationLoader.Load(Commons.Content, "Screen/GameScreen/MainCategory/heroGreen/AnimUp/skeleton-AnimUp", 17);
             Min2Anim1 = AnimationLoader.Load(Commons.Content, "Screen/GameScreen/MainCategory/heroPurple/AnimLeft/skeleton-AnimLeft", 22);
             Min2Anim2 = AnimationLoader.Load(Commons.Content, "Screen/GameScreen/MainCategory/heroPurple/AnimUp/skeleton-AnimUp", 36);
             Min3Anim1 = AnimationLoader.Load(Commons.Content, "Screen/GameScreen/MainCategory/heroBlue/AnimEyeLeft/skeleton-TopEyeLeft", 29);

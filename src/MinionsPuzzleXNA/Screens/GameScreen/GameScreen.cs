@@ -47,8 +47,8 @@ namespace MinionsPuzzleXNA.Screens.GameScreen
         private Thread LoadDataThread;
 
         private Texture2D backGound;
-        private Texture2D boadrPlayBlock;
-        private Texture2D  boadrBlock;
+        private Texture2D boardPlayBlock;
+        private Texture2D  boardBlock;
         private Texture2D boardDown;
 
         private Texture2D logo;
@@ -139,7 +139,7 @@ namespace MinionsPuzzleXNA.Screens.GameScreen
 
             Minion1Animation = new List<Texture2D[]>();
             Minion1Animation.Add(ContentData.Min1Anim1);
-            Minion1Animation.Add(ContentData.Min1Anum2);
+            Minion1Animation.Add(ContentData.Min1Anim2);
 
             Minion2Animation = new List<Texture2D[]>();
             Minion2Animation.Add(ContentData.Min2Anim1);
@@ -154,9 +154,9 @@ namespace MinionsPuzzleXNA.Screens.GameScreen
              dustcloud= new stopableanim(0, 0, ContentData.cloudAnim, (int)(60 * size_ratio), (int)(66 * size_ratio));
             backGound = Commons.Content.Load<Texture2D>("Screen/GameScreen/MainCategory/backGround");
          
-            boadrBlock = Commons.Content.Load<Texture2D>("Screen/GameScreen/MainCategory/Board");
+            boardBlock = Commons.Content.Load<Texture2D>("Screen/GameScreen/MainCategory/Board");
             boardDown = Commons.Content.Load<Texture2D>("Screen/GameScreen/MainCategory/boardDown");
-            boadrPlayBlock = Commons.Content.Load<Texture2D>("Screen/GameScreen/MainCategory/boadrPlayBlock");
+            boardPlayBlock = Commons.Content.Load<Texture2D>("Screen/GameScreen/MainCategory/boadrPlayBlock");
             _fontTime = Commons.Content.Load<SpriteFont>("fonts/font");
             _fontLevel = Commons.Content.Load<SpriteFont>("fonts/BadaBoomBB");
 
@@ -175,7 +175,7 @@ namespace MinionsPuzzleXNA.Screens.GameScreen
             leftBtn.MarginHoriz = (int)(20 * size_ratio);
             leftBtn.MarginVert = (int)(20 * size_ratio);
             
-            leftBtn.Click += new EventHandler(leftBtn1_Click);
+            leftBtn.Click += new EventHandler(leftBtn_Click);
 
             //Кнопка для рексета
             refreshBtn.NormalDrawable = new TextureDrawable(Commons.Content.Load<Texture2D>("Screen/GameScreen/MainCategory/refreshButton"));
@@ -241,7 +241,7 @@ namespace MinionsPuzzleXNA.Screens.GameScreen
             {
                 levelDataLoader.Load(Commons.levelSaveData.LevelData);
 
-                l = new level(levelDataLoader.x, levelDataLoader.y, boadrPlayBlock, null, new Rectangle((int)(126 * size_ratio), (int)(75 * size_ratio), (int)(545 * size_ratio), (int)(360 * size_ratio)));
+                l = new level(levelDataLoader.x, levelDataLoader.y, boardPlayBlock, null, new Rectangle((int)(126 * size_ratio), (int)(75 * size_ratio), (int)(545 * size_ratio), (int)(360 * size_ratio)));
 
                 l.Minion1Animation = Minion1Animation;
                 l.Minion2Animation = Minion2Animation;
@@ -356,14 +356,14 @@ namespace MinionsPuzzleXNA.Screens.GameScreen
 
             //Загружаем данные уже пройденных категорий
             //Что бы раскрыть или проверить - пройдена ли категория?            
-            ResLoader loader = new ResLoader();
-            var loader2 = new Loader();
-            var categoryList = loader.GetLevelsDatsList();
+            ResLoader resLoader = new ResLoader();
+            var loader = new Loader();
+            var categoryList = resLoader.GetLevelsDatsList();
             List<LevelResData> levelsResDatas = null;
-            var levels = loader2
+            var levels = loader
                 .LevelsListSaverLoader            
                 .LoadFromMemoryStream
-                (loader2.ReadDatFile(Commons.selectedCateg));
+                (loader.ReadDatFile(Commons.selectedCateg));
             
             
             
@@ -374,10 +374,10 @@ namespace MinionsPuzzleXNA.Screens.GameScreen
             if (categoryList.Contains(Commons.selectedCateg))
             {              
                 
-                levelsResDatas = loader
+                levelsResDatas = resLoader
                     .LevelsResListSaverLoader
                     .LoadFromMemoryStream
-                        (loader.ReadDatFile(Commons.selectedCateg));
+                        (resLoader.ReadDatFile(Commons.selectedCateg));
 
                 // Drops results for levels no longer in the category so indexes line up with the
                 // level list.
@@ -433,7 +433,7 @@ namespace MinionsPuzzleXNA.Screens.GameScreen
                     }
 
 
-                    MemoryStream finalbuff = loader
+                    MemoryStream finalbuff = resLoader
                         .LevelsResListSaverLoader
                         .SaveToMemoryStream(levelsResDatas);
 
@@ -448,7 +448,7 @@ namespace MinionsPuzzleXNA.Screens.GameScreen
                     FinishScreen.FinishInfo.TimeRecord = true;
 
 
-                    MemoryStream finalbuff = loader
+                    MemoryStream finalbuff = resLoader
                         .LevelsResListSaverLoader
                         .SaveToMemoryStream(levelsResDatas);
 
@@ -459,7 +459,7 @@ namespace MinionsPuzzleXNA.Screens.GameScreen
             }
             else //If level is solved first time
             {
-                var tmpCategoryList = loader2.GetLevelsDatsList();
+                var tmpCategoryList = loader.GetLevelsDatsList();
                 levelsResDatas = new List<LevelResData>();
                 if (tmpCategoryList.Contains(Commons.selectedCateg))
                 {
@@ -482,7 +482,7 @@ namespace MinionsPuzzleXNA.Screens.GameScreen
                     }
                 }
 
-                var buff = loader
+                var buff = resLoader
                     .LevelsResListSaverLoader
                     .SaveToMemoryStream(levelsResDatas);
 
@@ -495,7 +495,7 @@ namespace MinionsPuzzleXNA.Screens.GameScreen
             ScreenManager.ActivateScreenByName("FinishScreen");
 
         }
-        void leftBtn1_Click(object sender, EventArgs e)
+        void leftBtn_Click(object sender, EventArgs e)
         {
             audioManager.PlaySound("clickBack");
             audioManager.PlaySong("bgmusic", true);
@@ -534,7 +534,7 @@ namespace MinionsPuzzleXNA.Screens.GameScreen
                 Commons.SpriteBatch.Draw(boardDown, new Rectangle((int)(42*size_ratio), (int)(58*size_ratio), (int)(708 * size_ratio), (int)(422 * size_ratio)), Color.White);
 
                 // Same board rectangle as the level except 17 units lower at the top.
-                Commons.SpriteBatch.Draw(boadrBlock, new Rectangle((int)(126 * size_ratio), (int)(92 * size_ratio), (int)(545 * size_ratio), (int)(360 * size_ratio)), Color.White);
+                Commons.SpriteBatch.Draw(boardBlock, new Rectangle((int)(126 * size_ratio), (int)(92 * size_ratio), (int)(545 * size_ratio), (int)(360 * size_ratio)), Color.White);
 
                 l.Draw(gameTime, Commons.SpriteBatch);
                 timeLogo.Draw(Commons.SpriteBatch);

@@ -204,10 +204,10 @@ namespace MinionsPuzzleXNA.Screens.MainMenu
         /// </summary>
         void musicBtn_Click(object sender, EventArgs e)
         {
-            using IsolatedStorageFile Read = IsolatedStorageFile.GetUserStoreForApplication();
-            if (Read.FileExists("audio.sav"))
+            using IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication();
+            if (store.FileExists("audio.sav"))
             {
-                using (IsolatedStorageFileStream _fStream = Read.OpenFile("audio.sav", FileMode.Open))
+                using (IsolatedStorageFileStream _fStream = store.OpenFile("audio.sav", FileMode.Open))
                 {
                     // Writing from offset 0 over an existing 9-byte record replaces it in place
                     // without leaving stale bytes.
@@ -225,7 +225,7 @@ namespace MinionsPuzzleXNA.Screens.MainMenu
             }
             else
             {
-                using (IsolatedStorageFileStream _fStream = Read.CreateFile("audio.sav"))
+                using (IsolatedStorageFileStream _fStream = store.CreateFile("audio.sav"))
                 {
                     _fStream.Position = 0;
                     using (BinaryWriter _bWriter = new BinaryWriter(_fStream))
@@ -252,24 +252,24 @@ namespace MinionsPuzzleXNA.Screens.MainMenu
             if (_isDataLoaded)
             {
                 gm.Update(gameTime);
-                foreach (IBaseObject song in animationsTree)
+                foreach (IBaseObject animation in animationsTree)
                 {
-                    song.Update(gameTime);
+                    animation.Update(gameTime);
                 }
 
-                foreach (IBaseObject song in animationsPurleMass)
+                foreach (IBaseObject animation in animationsPurleMass)
                 {
-                    song.Update(gameTime);
+                    animation.Update(gameTime);
                 }
 
-                foreach (IBaseObject song in animHeroGreenUp)
+                foreach (IBaseObject animation in animHeroGreenUp)
                 {
-                    song.Update(gameTime);
+                    animation.Update(gameTime);
                 }
 
-                foreach (IBaseObject song in animBlackMonster)
+                foreach (IBaseObject animation in animBlackMonster)
                 {
-                    song.Update(gameTime);
+                    animation.Update(gameTime);
                 }
 
                 foreach (Cloud cloud in clouds)
@@ -304,24 +304,24 @@ namespace MinionsPuzzleXNA.Screens.MainMenu
                 //-----Tree-----
                 Commons.SpriteBatch.Draw(treeBody, new Rectangle((int)(70 * size_ratio), (int)(150 * size_ratio), (int)(134 * size_ratio), (int)(263 * size_ratio)), Color.White);
                 //----Anim----
-                foreach (IBaseObject song in animationsTree)
+                foreach (IBaseObject animation in animationsTree)
                 {
-                    song.Draw(Commons.SpriteBatch, gameTime);
+                    animation.Draw(Commons.SpriteBatch, gameTime);
                 }
 
-                foreach (IBaseObject song in animationsPurleMass)
+                foreach (IBaseObject animation in animationsPurleMass)
                 {
-                    song.Draw(Commons.SpriteBatch, gameTime);
+                    animation.Draw(Commons.SpriteBatch, gameTime);
                 }
 
-                foreach (IBaseObject song in animHeroGreenUp)
+                foreach (IBaseObject animation in animHeroGreenUp)
                 {
-                    song.Draw(Commons.SpriteBatch, gameTime);
+                    animation.Draw(Commons.SpriteBatch, gameTime);
                 }
 
-                foreach (IBaseObject song in animBlackMonster)
+                foreach (IBaseObject animation in animBlackMonster)
                 {
-                    song.Draw(Commons.SpriteBatch, gameTime);
+                    animation.Draw(Commons.SpriteBatch, gameTime);
                 }
 
                 Commons.SpriteBatch.Draw(textGameName, new Rectangle((int)(200 * size_ratio), (int)(45 * size_ratio), (int)(400 * size_ratio), (int)(80 * size_ratio)), Color.White);
