@@ -70,7 +70,7 @@ namespace MinionsPuzzleLevelLib
                 {
                     // Animations must be loaded into the MinionNAnimation lists before objects are
                     // added, since they are copied only here.
-                    case 1:
+                    case (int) ObjectID_enum.minion1:
                         minion m1 = new minion(X_Pos_On_Map, Y_Pos_On_Map, new[] {TexturesContaner.M1},
                                                (int) tilewidth, (int) tileheight, id);
                         foreach (Texture2D[] anim in Minion1Animation)
@@ -80,7 +80,7 @@ namespace MinionsPuzzleLevelLib
                         m1.AddCryAnimation(Minion1CryAnimation);
                         obj = m1;
                         break;
-                    case 2:
+                    case (int) ObjectID_enum.minion2:
                         minion m2 = new minion(X_Pos_On_Map, Y_Pos_On_Map, new[] {TexturesContaner.M2},
                                                (int) tilewidth, (int) tileheight, id);
                         foreach (Texture2D[] anim in Minion2Animation)
@@ -90,7 +90,7 @@ namespace MinionsPuzzleLevelLib
                         m2.AddCryAnimation(Minion2CryAnimation);
                         obj = m2;
                         break;
-                    case 3:
+                    case (int) ObjectID_enum.minion3:
                         minion m3 = new minion(X_Pos_On_Map, Y_Pos_On_Map, new[] {TexturesContaner.M3},
                                                (int) tilewidth, (int) tileheight, id);
                         foreach (Texture2D[] anim in Minion3Animation)
@@ -100,35 +100,35 @@ namespace MinionsPuzzleLevelLib
                         m3.AddCryAnimation(Minion3CryAnimation);
                         obj = m3;
                         break;
-                    case 101:
+                    case (int) ObjectID_enum.portal1:
                         obj = new ActiveObject(X_Pos_On_Map, Y_Pos_On_Map, TexturesContaner.p1, (int) tilewidth,
                                                (int) tileheight, id);
                         break;
-                    case 102:
+                    case (int) ObjectID_enum.portal2:
                         obj = new ActiveObject(X_Pos_On_Map, Y_Pos_On_Map, TexturesContaner.p2, (int) tilewidth,
                                                (int) tileheight, id);
                         break;
-                    case 103:
+                    case (int) ObjectID_enum.portal3:
                         obj = new ActiveObject(X_Pos_On_Map, Y_Pos_On_Map, TexturesContaner.p3, (int) tilewidth,
                                                (int) tileheight, id);
                         break;
-                    case 105:
+                    case (int) ObjectID_enum.rotatorright:
                         obj = new ActiveObject(X_Pos_On_Map, Y_Pos_On_Map, new[] {TexturesContaner.r1}, (int) tilewidth,
                                                (int) tileheight, id);
                         break;
-                    case 104:
+                    case (int) ObjectID_enum.rotatorLeft:
                         obj = new ActiveObject(X_Pos_On_Map, Y_Pos_On_Map, new[] {TexturesContaner.r2}, (int) tilewidth,
                                                (int) tileheight, id);
                         break;
-                    case 106:
+                    case (int) ObjectID_enum.shifterLeft:
                         obj = new ActiveObject(X_Pos_On_Map, Y_Pos_On_Map, new[] {TexturesContaner.shl},
                                                (int) tilewidth, (int) tileheight, id);
                         break;
-                    case 107:
+                    case (int) ObjectID_enum.shifterRight:
                         obj = new ActiveObject(X_Pos_On_Map, Y_Pos_On_Map, new[] {TexturesContaner.shr},
                                                (int) tilewidth, (int) tileheight, id);
                         break;
-                    case 100:
+                    case (int) ObjectID_enum.stone:
                         obj = new ActiveObject(X_Pos_On_Map, Y_Pos_On_Map, new[] {TexturesContaner.s1},
                                                (int) tilewidth, (int) tileheight, id);
                         break;

@@ -78,7 +78,7 @@ namespace MinionsPuzzleXNA.Screens.LevelScreen
 
             // Centres the 59 px loading frame (29 is about half of it).
             loadAnimation = new LoadObject(Commons.ScreenSize.Width / 2 - 29, Commons.ScreenSize.Height / 2 - 29, ContentData.LoadingData_Tex, 59, 59);
-            loadAnimation.fps = NumLevelToShow;
+            loadAnimation.fps = 15;
            
         }
 
